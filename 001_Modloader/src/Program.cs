@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Ionic.Zip;
 using System.IO;
+using Microsoft.Win32;
 
 namespace Modloader
 {
@@ -54,6 +55,7 @@ namespace Modloader
             }
             else if (arguments[0] == "fixregistry")
             {
+                FixRegistry(arguments[1]);
             }
             else
             {
@@ -128,16 +130,28 @@ namespace Modloader
 
             foreach (var dirPath in Directory.GetDirectories(path, "*", SearchOption.AllDirectories))
             {
-                // Splitting only on backslash assumes Windows paths.
-                string[] splitted = dirPath.Split('\\');
-                if (splitted[splitted.Length - 1] == "override")
+                // Splitting on both separators reads Windows and Unix paths.
+                string[] splitted = dirPath.Split(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                // Deletion also removes anything nested below, so later listed subfolders inside it
+                // that no longer exist are skipped.
+                if (splitted[splitted.Length - 1] == "override" && Directory.Exists(dirPath))
                 {
                     loops++;
-                    // Deletion also removes anything nested below, so later listed subfolders
-                    // inside it may no longer exist.
                     Directory.Delete(dirPath, true);
                 }
             }
         } // Clears all the override folders
+        public static void FixRegistry(string toolboxPath)
+        {
+            using (RegistryKey key = Registry.ClassesRoot.CreateSubKey("trovetoolbox"))
+            {
+                key.SetValue("", "URL:TroveToolbox");
+                key.SetValue("URL Protocol", "");
+                using (RegistryKey command = key.CreateSubKey(@"shell\open\command"))
+                {
+                    command.SetValue("", "\"" + toolboxPath + "\" \"%1\"");
+                }
+            }
+        } // Registers trovetoolbox:// links to start the toolbox
     }
 }

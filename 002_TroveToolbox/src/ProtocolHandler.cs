@@ -17,6 +17,12 @@ namespace TroveToolbox
         }
         
         public void ExecuteCommand(string command) {
+            // "trovetoolbox://about/" selects the page named "About"; the key lookup ignores case.
+            string page = command.Replace("trovetoolbox://", "").Replace("/", "");
+            if (main.tabControl.TabPages.ContainsKey(page))
+            {
+                main.tabControl.SelectedTab = main.tabControl.TabPages[page];
+            }
         }
     }
 }
