@@ -57,13 +57,16 @@ public class ModloaderTests : IDisposable
     void ApplyNested() => Run("apply", Game, Mod("nested.zip", "ui/override/n.png", "audio/s.ogg"));
 
     [Fact]
-    public void ApplyAddsModsLaterWinsSkipsNonZipsAndClimbingEntries()
+    public void ApplyAddsModsLaterWinsReportsBrokenZipsSkipsNonZipsAndClimbingEntries()
     {
         string notes = Path.Combine(dir, "notes.txt");
         File.WriteAllText(notes, "");
-        string output = Run("apply", Game, Mod("a.zip", "ui/a.txt", "../out.txt"), notes, Mod("b.zip", "ui/a.txt"));
+        string broken = Path.Combine(dir, "broken.zip");
+        File.WriteAllText(broken, "not a zip");
+        string output = Run("apply", Game, Mod("a.zip", "ui/a.txt", "../out.txt"), notes, broken, Mod("b.zip", "ui/a.txt"));
 
         Assert.Contains("Not a mod: .txt", output);
+        Assert.Contains("Could not add mod " + broken, output);
         Assert.Equal("b.zip", File.ReadAllText(InGame("ui/override/a.txt")));
         Assert.False(File.Exists(Path.Combine(dir, "override", "out.txt")));
     }

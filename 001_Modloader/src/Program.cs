@@ -14,12 +14,16 @@ namespace Modloader
         {
             // Calls the methods called from CLI
             arguments = args;
-            // Every branch reads the first two arguments without checking how many were given.
-            if (arguments[0] == "override")
+            // Every command needs at least a folder after it.
+            if (arguments.Length < 2)
+            {
+                Console.WriteLine("Missing argument");
+            }
+            else if (arguments[0] == "override")
             {
                 // Only the first mod decides whether the folders are cleared; later files are read
                 // without this check.
-                if (Path.GetExtension(arguments[2]) == ".zip")
+                if (arguments.Length > 2 && Path.GetExtension(arguments[2]) == ".zip")
                 {
                     // Clearing runs before any mod is added, so the override keeps only the mods
                     // named in this call.
@@ -110,8 +114,9 @@ namespace Modloader
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Console.WriteLine("Could not add mod {0}: {1}", modfile, ex.Message);
             } // Exception handling
         }
         private static bool IsInsideFolder(string baseFolder, string candidate)

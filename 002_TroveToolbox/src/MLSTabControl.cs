@@ -37,6 +37,8 @@ namespace TroveToolbox
             ee = e;
             Bitmap offscreenBmp = new Bitmap(Width, Height);
             Graphics gfx = Graphics.FromImage(offscreenBmp);
+            Font boldFont = new Font(Font.FontFamily, Font.Size, FontStyle.Bold);
+            StringFormat format = new StringFormat() { Alignment = StringAlignment.Near, LineAlignment = StringAlignment.Center };
             // A dark fill behind tabs that get no image.
             gfx.Clear(Color.FromArgb(15,12,13));
             for (int i = 0; i < TabCount; i++)
@@ -55,27 +57,31 @@ namespace TroveToolbox
                 //Text color
                 if (i == 3)
                 {
-                    gfx.DrawString(string.Format(TabPages[i].Text), new Font(Font.FontFamily, Font.Size, FontStyle.Bold), Brushes.White, tr, new StringFormat() { Alignment = StringAlignment.Near, LineAlignment = StringAlignment.Center });
+                    gfx.DrawString(string.Format(TabPages[i].Text), boldFont, Brushes.White, tr, format);
                     
                 }
                 else if (i == 6)
                 {
-                    gfx.DrawString(string.Format(TabPages[i].Text), new Font(Font.FontFamily, Font.Size, FontStyle.Bold), Brushes.White, tr, new StringFormat() { Alignment = StringAlignment.Near, LineAlignment = StringAlignment.Center });
+                    gfx.DrawString(string.Format(TabPages[i].Text), boldFont, Brushes.White, tr, format);
                 }
                 else if (i == 0)
                 {
-                    gfx.DrawString(string.Format(TabPages[i].Text), new Font(Font.FontFamily, Font.Size, FontStyle.Bold), Brushes.White, tr, new StringFormat() { Alignment = StringAlignment.Near, LineAlignment = StringAlignment.Center });
+                    gfx.DrawString(string.Format(TabPages[i].Text), boldFont, Brushes.White, tr, format);
                 }
                 else
                 {
                     // Five leading spaces indent normal tabs under their header.
-                    gfx.DrawString(string.Format("     " + TabPages[i].Text), Font, Brushes.White, tr, new StringFormat() { Alignment = StringAlignment.Near, LineAlignment = StringAlignment.Center });
+                    gfx.DrawString(string.Format("     " + TabPages[i].Text), Font, Brushes.White, tr, format);
                 }
 
                 e.Graphics.DrawImage(Clone(offscreenBmp), 0, 0);
                 base.OnPaint(e);
             }
             
+            format.Dispose();
+            boldFont.Dispose();
+            gfx.Dispose();
+            offscreenBmp.Dispose();
         }
 
         protected override void OnMouseMove(MouseEventArgs e)
