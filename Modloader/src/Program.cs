@@ -83,7 +83,7 @@ namespace Modloader
 
                             if (!e.IsDirectory)
                             {
-                                string subDir = @Path.GetDirectoryName(e.FileName);
+                                string subDir = Path.GetDirectoryName(e.FileName);
                                 // An entry "a/b.txt" under path "C:\Game" lands at
                                 // "C:\Game\a\override\b.txt".
                                 string finalPath = Path.Combine(path, subDir, dir, Path.GetFileName(e.FileName));
