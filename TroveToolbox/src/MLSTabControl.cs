@@ -30,11 +30,11 @@ namespace TroveToolbox
             Alignment = TabAlignment.Left;
         }
 
-        PaintEventArgs ee;
+        PaintEventArgs lastPaintArgs;
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            ee = e;
+            lastPaintArgs = e;
             Bitmap offscreenBmp = new Bitmap(Width, Height);
             Graphics gfx = Graphics.FromImage(offscreenBmp);
             Font boldFont = new Font(Font.FontFamily, Font.Size, FontStyle.Bold);
@@ -105,14 +105,14 @@ namespace TroveToolbox
             base.OnMouseMove(e);
         }
 
-        //Invoke EventHadler.
+        //Invoke EventHandler.
         public static void FireEvent(Object onMe, string invokeMe, params Object[] eventParams)
         {
-            MulticastDelegate eventDelagate = null;
+            MulticastDelegate eventDelegate = null;
             // invokeMe must name a non-public instance delegate field declared on the object's own
             // type. Otherwise GetField returns null and this line throws.
-            eventDelagate = (MulticastDelegate)onMe.GetType().GetField(invokeMe, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(onMe);
-            eventDelagate.Method.Invoke(eventDelagate.Target, eventParams);
+            eventDelegate = (MulticastDelegate)onMe.GetType().GetField(invokeMe, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(onMe);
+            eventDelegate.Method.Invoke(eventDelegate.Target, eventParams);
         }
 
         private Bitmap Clone(Bitmap b)
